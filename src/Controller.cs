@@ -322,7 +322,7 @@ public class Controller : MonoBehaviour
 			Quest [] quests = GetComponentsInChildren<Quest>(); 
 			foreach (Quest quest in quests)
 			{
-				if (quest.state == QuestState.Gets)
+				if (quest.state == Quest.State.Normal)
 				{
 					print (quest.gameObject.name);
 					if (!string.IsNullOrEmpty(quest.description))

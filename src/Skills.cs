@@ -1,0 +1,11 @@
+public enum Skills
+{
+	Agility,
+	Accuracy,
+	Sailing,
+	CritRate,
+	Repair,
+	Luck,
+	Charisma,
+	Armor
+}
