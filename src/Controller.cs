@@ -82,6 +82,7 @@ public class Controller : MonoBehaviour
 			points -= nextLevelCost;
 			level ++;
 			skillPoints += 3;
+			nextLevelCost = GetLevelCost(level+1)-GetLevelCost(level);
 		
 			Game.sharedGame.PlayBonus();
 			Instantiate(startExplosionSource, ship.position, Quaternion.identity);

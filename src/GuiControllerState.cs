@@ -37,13 +37,12 @@ public class GuiControllerState : ControllerState {
 
   /// <summary>
   /// Only the first moving touch inside rect moves the scroll, once per call. Its position is
-  /// scaled to GUI units before the y-flip, so the flip mixes units unless the screen is 640 pixels
-  /// high.
+  /// scaled to GUI units, then flipped within the 640-unit GUI height.
   /// </summary>
   protected void updateScrollPosition(Rect rect, ref Vector2 scrollPosition) {
     foreach (var touch in Input.touches) {
       var position = touch.position * 640.0f / Screen.height;
-      position.y = Screen.height - position.y;
+      position.y = 640.0f - position.y;
       if (rect.Contains(position))
         if (touch.phase == TouchPhase.Moved) {
           var delta = touch.deltaPosition; 
