@@ -79,6 +79,15 @@ public abstract class Play : IDisposable
 		Assert.True(Shows("label: " + title), string.Join("\n", Host.screen));
 	}
 
+	/// <summary>A shot of that power, from sender, lands on the target.</summary>
+	protected static void Shoot(Target target, float power, Ship sender = null)
+	{
+		Missile shot = new GameObject("Ball").AddComponent<Missile>();
+		shot.power = power;
+		shot.sender = sender ? sender.gameObject : null;
+		target.Hit(shot);
+	}
+
 	/// <summary>An enemy ship 30 units ahead of the player's.</summary>
 	protected static Ship EnemyAhead()
 	{

@@ -109,9 +109,7 @@ public class QuestTests : Play
 		AcceptStartQuest();
 		Add("Patrol", Quest.State.Accepted);
 		Controller before = controller;
-		Missile shot = new GameObject("Ball").AddComponent<Missile>();
-		shot.power = 1000;
-		ship.Hit(shot);
+		Shoot(ship, 1000);
 		Host.Run(0.2f);
 		Assert.True(Shows("label: Your ship is lost, and the patrol with it."));
 		Click("textureYes");

@@ -66,9 +66,7 @@ public class SaveTests : Play
 		Vector3 at = ship.position;
 		ship.transform.position += new Vector3(100, 0, 0);
 		controller.moneys = 5;
-		Missile shot = new GameObject("Ball").AddComponent<Missile>();
-		shot.power = 1000;
-		ship.Hit(shot);
+		Shoot(ship, 1000);
 		Host.Run(0.2f);
 		Assert.True(Shows("label: You died..."));
 		Click("textureYes");

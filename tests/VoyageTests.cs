@@ -275,20 +275,16 @@ public class VoyageTests : Play
 	{
 		Sail();
 		Ship enemy = EnemyAhead();
-		Missile m = new GameObject("Shot").AddComponent<Missile>();
-		m.power = 10;
 		float[] done = new float[3];
 		for (int d = 0; d < 3; d++)
 		{
 			controller.difficult = d;
-			m.sender = enemy.gameObject;
 			ship.damage = 0;
-			ship.Hit(m);
+			Shoot(ship, 10, enemy);
 			done[d] = ship.damage;
 		}
 		Assert.True(done[0] < done[1] && done[1] < done[2]);
-		m.sender = ship.gameObject;
-		enemy.Hit(m);
+		Shoot(enemy, 10, ship);
 		Assert.Equal(10, enemy.damage);
 	}
 }
