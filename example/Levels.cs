@@ -90,7 +90,8 @@ public static class Levels
 		ship.knippelSource = ammo[1];
 		ship.carcassSource = ammo[2];
 		ship.bombSource = ammo[3];
-		ship.wrecks = new Cinematic[] { Child(go, "Mast", new Vector3(0, 4, 0)).AddComponent<Cinematic>(), Child(go, "Hull", Vector3.zero).AddComponent<Cinematic>() };
+		Child(go, "Mast", new Vector3(0, 4, 0)).AddComponent<Cinematic>();
+		Child(go, "Hull", Vector3.zero).AddComponent<Cinematic>();
 		Host.RegisterResource(title, go);
 		return ship;
 	}

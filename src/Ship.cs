@@ -22,17 +22,9 @@ public class Ship : Target
 	public Missile knippelSource;
 	public Missile carcassSource;
 	public Missile bombSource;
-	public Cinematic[] wrecks;
 
 	bool moving;
 	float reload;
-
-	protected override void Start()
-	{
-		base.Start();
-		if (!radar) radar = GetComponent<Radar>();
-		if (cannons == null || cannons.Length == 0) cannons = GetComponentsInChildren<Cannon>();
-	}
 
 	/// <summary>The player's skill level; 0 for ships without a controller.</summary>
 	int Skill(Skills s)
@@ -132,8 +124,7 @@ public class Ship : Target
 	protected override void Crush(Controller by)
 	{
 		if (by) by.moneys += Mathf.RoundToInt(price / 10f * Mathf.Pow(1.1f, by.GetSkill(Skills.Luck)));
-		wrecks = GetComponentsInChildren<Cinematic>();
-		foreach (Cinematic w in wrecks)
+		foreach (Cinematic w in GetComponentsInChildren<Cinematic>())
 		{
 			w.transform.parent = null;
 			w.Throw(new Vector3(Random.Range(-3f, 3f), Random.Range(5f, 10f), Random.Range(-3f, 3f)));

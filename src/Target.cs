@@ -20,7 +20,7 @@ public class Target : MonoBehaviour
 		get { return Vector3.zero; }
 	}
 
-	protected virtual void Start()
+	protected void Start()
 	{
 		if (World.sharedWorld) World.sharedWorld.NeedUpdate();
 	}

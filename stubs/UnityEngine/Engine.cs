@@ -48,7 +48,6 @@ namespace UnityEngine
 		public static Touch[] touches = new Touch[0];
 		public static Vector3 acceleration;
 		public static DeviceOrientation deviceOrientation;
-		public static int touchCount { get { return touches.Length; } }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !before.Contains(key); }
@@ -128,13 +127,7 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Set(key, null); }
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Set("", null);
-		}
 		public static void Save() { }
 	}
 
@@ -175,11 +168,6 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public class Coroutine : YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds, until = -1;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
 
 	/// <summary>A real HTTP GET; a coroutine that yields it resumes when it is done.</summary>
 	public class WWW

@@ -328,7 +328,6 @@ namespace UnityEngine
 		{
 			invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time, rate = rate });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner) { invokes.RemoveAll(i => i.owner == (object)owner); }
 		static void RunInvokes()
 		{
 			foreach (Invocation i in invokes.ToList())
@@ -369,10 +368,8 @@ namespace UnityEngine
 				foreach (Routine r in b.routines.ToList())
 				{
 					if (!which(r) || !b.routines.Contains(r)) continue;
-					WaitForSeconds s = r.wait as WaitForSeconds;
 					WWW w = r.wait as WWW;
-					if (s != null && s.until < 0) s.until = Time.time + s.seconds;
-					if ((s != null && s.until > Time.time) || (w != null && !w.isDone)) continue;
+					if (w != null && !w.isDone) continue;
 					Step(r);
 				}
 		}

@@ -1,3 +1,4 @@
+// Stand-in for the Unity engine (a host that is not rebuilt): its vectors, quaternions, rects, colours, Mathf and Random.
 using System;
 using System.Globalization;
 
@@ -114,9 +115,7 @@ namespace UnityEngine
 		public float yMin => y;
 		public float xMax => x + width;
 		public float yMax => y + height;
-		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
 		public bool Contains(Vector2 p) => p.x >= x && p.x < xMax && p.y >= y && p.y < yMax;
-		public bool Contains(Vector3 p) => Contains((Vector2)p);
 	}
 
 	public struct Color
@@ -124,8 +123,6 @@ namespace UnityEngine
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white => new Color(1, 1, 1);
-		public static Color black => new Color(0, 0, 0);
-		public static Color clear => new Color(0, 0, 0, 0);
 	}
 
 	public static class Mathf
@@ -137,20 +134,15 @@ namespace UnityEngine
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int f) => Math.Abs(f);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static float Sign(float f) => f >= 0 ? 1 : -1;
-		public static float MoveTowards(float a, float b, float d) => Abs(b - a) <= d ? b : a + Sign(b - a) * d;
 		public static float Repeat(float t, float len) => Clamp(t - (float)Math.Floor(t / len) * len, 0, len);
 		public static float DeltaAngle(float a, float b)
 		{
@@ -178,9 +170,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int s = Environment.TickCount;
-		static System.Random rnd = new System.Random(s);
-		public static int seed { get => s; set { s = value; rnd = new System.Random(value); } }
+		static readonly System.Random rnd = new System.Random();
 		public static float value => (float)rnd.NextDouble();
 		public static int Range(int min, int max) => min + (int)(rnd.NextDouble() * (max - min));
 		public static float Range(float min, float max) => min + (max - min) * value;

@@ -43,8 +43,7 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public int emitted;
-		public void Emit() { emitted++; }
+		public void Emit() { }
 	}
 
 	public class GUIText : Behaviour
@@ -57,7 +56,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1;
 		public bool isPlaying { get; private set; }
 		public void Play()
 		{
@@ -65,7 +63,6 @@ namespace UnityEngine
 			if (clip != null) Host.sounds.Add("music: " + clip.name);
 		}
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { PlayClipAtPoint(clip, Vector3.zero); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
 			if (clip != null) Host.sounds.Add("effect: " + clip.name);

@@ -71,7 +71,6 @@ namespace UnityEngine
 		{
 			get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool activeSelf { get { return active; } }
 		public void SetActiveRecursively(bool state)
 		{
 			active = state;
@@ -154,7 +153,6 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Host.CancelInvoke(this); }
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			Host.Routine r = new Host.Routine { owner = this, body = routine };
@@ -224,9 +222,6 @@ namespace UnityEngine
 		}
 		// The 3.x form: turns the transform about its own position by angle radians.
 		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
-		public void Rotate(Vector3 eulerAngles) { lr = lr * Quaternion.Euler(eulerAngles); }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
