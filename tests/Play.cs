@@ -70,12 +70,18 @@ public abstract class Play : IDisposable
 	}
 
 	/// <summary>Puts the ship just outside the port and sails it in.</summary>
-	protected static void SailInto(string title)
+	protected static void Enter(string title)
 	{
 		Port port = UnityEngine.Object.FindObjectsOfType(typeof(Port)).Cast<Port>().First(p => p.title == title);
 		ship.transform.position = port.transform.position - new Vector3(0, 0, port.radius + 2);
 		ship.transform.rotation = Quaternion.identity;
 		Host.Run(1);
+	}
+
+	/// <summary>Enter, where the Port screen opens.</summary>
+	protected static void SailInto(string title)
+	{
+		Enter(title);
 		Assert.True(Shows("label: " + title), string.Join("\n", Host.screen));
 	}
 

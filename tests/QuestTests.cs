@@ -15,15 +15,6 @@ public class QuestTests : Play
 		return q;
 	}
 
-	/// <summary>SailInto, for a port whose entry opens the Quest screen over the Port one.</summary>
-	static void Enter(string title)
-	{
-		Port port = Object.FindObjectsOfType(typeof(Port)).Cast<Port>().First(p => p.title == title);
-		ship.transform.position = port.transform.position - new Vector3(0, 0, port.radius + 2);
-		ship.transform.rotation = Quaternion.identity;
-		Host.Run(1);
-	}
-
 	static Quest[] Quests() { return controller.GetComponentsInChildren<Quest>(); }
 
 	[Fact]
