@@ -114,8 +114,8 @@ namespace UnityEngine
 			RunInvokes();
 			Resume(r => !(r.wait is WaitForEndOfFrame));
 			foreach (MonoBehaviour b in Behaviours()) Call(b, "LateUpdate", null, false);
-			foreach (Renderer r in Live().SelectMany(g => g.components.OfType<Renderer>()).ToList())
-				if (!r.seen && r.gameObject.activeInHierarchy)
+			foreach (Renderer r in Active().OfType<Renderer>().ToList())
+				if (!r.seen)
 				{
 					r.seen = true;
 					r.gameObject.SendMessage("OnBecameVisible", null, SendMessageOptions.DontRequireReceiver);
@@ -123,7 +123,7 @@ namespace UnityEngine
 			screen.Clear();
 			buttonCounts.Clear();
 			foreach (MonoBehaviour b in Behaviours()) Call(b, "OnGUI", null, false);
-			foreach (GUIText t in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<GUIText>()))
+			foreach (GUIText t in Active().OfType<GUIText>())
 				if (t.enabled) screen.Add("text: " + t.text);
 			Resume(r => r.wait is WaitForEndOfFrame);
 			for (int i = 0; i < doomed.Count; i++)
@@ -142,11 +142,9 @@ namespace UnityEngine
 		}
 
 		internal static IEnumerable<GameObject> Live() { return scene.Where(g => !g.destroyed).ToList(); }
-		static List<MonoBehaviour> Behaviours()
-		{
-			return Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
-				.Where(b => b.enabled && !b.destroyed).ToList();
-		}
+		/// <summary>The components of live objects that are active in the hierarchy.</summary>
+		static IEnumerable<Component> Active() { return Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components); }
+		static List<MonoBehaviour> Behaviours() { return Active().OfType<MonoBehaviour>().Where(b => b.enabled && !b.destroyed).ToList(); }
 		static GameObject Root(GameObject go)
 		{
 			while (go.transform.parent != null) go = go.transform.parent.gameObject;
@@ -364,7 +362,7 @@ namespace UnityEngine
 		}
 		static void Resume(Func<Routine, bool> which)
 		{
-			foreach (MonoBehaviour b in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+			foreach (MonoBehaviour b in Active().OfType<MonoBehaviour>().ToList())
 				foreach (Routine r in b.routines.ToList())
 				{
 					if (!which(r) || !b.routines.Contains(r)) continue;
