@@ -138,8 +138,7 @@ public class MenuTests : Play
 	[Fact]
 	public void BuyCoinsFailsUnpaidAndAddsCoinsOnAPurchase()
 	{
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		SailInto("Eastbay");
 		Click("textureBuyCoins");
 		Assert.False(Shows("label: 3,000,000 coins for 9.99$"));
@@ -177,8 +176,7 @@ public class MenuTests : Play
 	[Fact]
 	public void AFullScreenAdShowsOnEverySecondPortEntryFromTheFifth()
 	{
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		for (int i = 1; i <= 8; i++)
 		{
 			SailInto("Eastbay");
@@ -192,8 +190,7 @@ public class MenuTests : Play
 	public void BuyingAdRemovalStopsAllAds()
 	{
 		PlayerPrefs.SetInt("EnterPortAmount", 4); // four entries made: the next two would show one ad
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		Buy("remove_aow_ads");
 		Assert.Equal("Icon.Dismiss", Icon());
 		AdLog.log.Clear();

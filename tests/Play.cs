@@ -69,6 +69,13 @@ public abstract class Play : IDisposable
 		Click("textureYes");
 	}
 
+	/// <summary>A new game whose start quest is accepted: the ship sails.</summary>
+	protected static void Sail()
+	{
+		NewGame();
+		AcceptStartQuest();
+	}
+
 	/// <summary>Puts the ship just outside the port and sails it in.</summary>
 	protected static void Enter(string title)
 	{

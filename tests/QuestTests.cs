@@ -34,8 +34,7 @@ public class QuestTests : Play
 	[Fact]
 	public void AQuestWithADescriptionIsOfferedAndOneWithoutIsTakenWithItsTaskShown()
 	{
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		Quest patrol = Add("Patrol");
 		Quest delivery = Add("Delivery");
 		Host.Run(3);
@@ -65,8 +64,7 @@ public class QuestTests : Play
 	[Fact]
 	public void EnteringTheGoalPortCompletesTheQuestThenOffersTheNextOne()
 	{
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		Enter("Northport");
 		Assert.True(Shows("label: Welcome to Northport, captain."));
 		Assert.Equal(500, controller.points);
@@ -81,8 +79,7 @@ public class QuestTests : Play
 	[Fact]
 	public void TheMapJournalListsTheQuestsAndTheMapShowsTheirMarks()
 	{
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		Add("Delivery", Quest.State.Accepted);
 		Press(KeyCode.Tab);
 		Assert.Equal(2, Count("label: questIcon"));
@@ -96,8 +93,7 @@ public class QuestTests : Play
 	[Fact]
 	public void AQuestThatTakesOverTheShipsLossShowsItsFailMessageAndReloadsTheLevel()
 	{
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		Add("Patrol", Quest.State.Accepted);
 		Controller before = controller;
 		Shoot(ship, 1000);
@@ -113,8 +109,7 @@ public class QuestTests : Play
 	[Fact]
 	public void AQuestRewardWorthTwoLevelsRaisesTheLevelTwiceEachAtItsOwnPrice()
 	{
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		Add("Delivery", Quest.State.Accepted);
 		Enter("Eastbay");
 		Assert.Equal(16, controller.level);

@@ -61,8 +61,7 @@ public class SaveTests : Play
 	[Fact]
 	public void TheFailScreensReloadGoesBackToTheLastSave()
 	{
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		Vector3 at = ship.position;
 		ship.transform.position += new Vector3(100, 0, 0);
 		controller.moneys = 5;
@@ -80,8 +79,7 @@ public class SaveTests : Play
 	[Fact]
 	public void DeletingASlotAfterItsConfirmationEmptiesItAndNoKeepsIt()
 	{
-		NewGame();
-		AcceptStartQuest();
+		Sail();
 		Restart();
 		Click("Play");
 		Click("textureNo");

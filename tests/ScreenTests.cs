@@ -9,12 +9,6 @@ public class ScreenTests : Play
 {
 	static string State { get { return controller.GetComponentsInChildren<ControllerState>()[0].name; } }
 
-	static void Sail()
-	{
-		NewGame();
-		AcceptStartQuest();
-	}
-
 	[Fact]
 	public void TheMapShowsTheShipAndTheQuestsAndSetsSail()
 	{

@@ -7,12 +7,6 @@ using Xunit;
 
 public class VoyageTests : Play
 {
-	static void Sail()
-	{
-		NewGame();
-		AcceptStartQuest();
-	}
-
 	static float Heading() { return Mathf.DeltaAngle(0, ship.transform.eulerAngles.y); }
 
 	static int Shots() { return Object.FindObjectsOfType(typeof(Missile)).Count(m => ((Missile)m).sender == ship.gameObject); }
