@@ -87,8 +87,8 @@ public class ControllerBuy : GuiControllerState
 				}
 			
 			
-				// GetKey is true every frame the key is held, not only on the press.
-				if (Input.GetKey(KeyCode.Escape))
+				// GetKeyUp is true only on the frame of the release, so exit runs once.
+				if (Input.GetKeyUp(KeyCode.Escape))
 				{
 					PlayTap();
 					exit();

@@ -64,9 +64,9 @@ public class ControllerHelp : GuiControllerState
 			PlayTap();
 			controller.SetState("Port");
 		}
-        // Escape or the Android back key returns to the port. GetKey fires on every frame the key
-        // is held.
-        if (Input.GetKey(KeyCode.Escape))
+        // Escape or the Android back key returns to the port when it is released, so the port does
+        // not see it still held.
+        if (Input.GetKeyUp(KeyCode.Escape))
         {
             Google.analytics.logButtonEvent("Help Back android");
             Google.analytics.logPageView("Port");

@@ -93,9 +93,8 @@ public class ControllerMap : GuiControllerState
 			gui = skillsGui;
 		}
 		buttonRect.y += 128;
-		// GetKey is true on every frame the key is held, so this branch and its question can run
-		// on several frames in a row.
-		if (Input.GetKey(KeyCode.Escape)) {
+		// GetKeyDown is true only on the frame of the press, so the question opens once.
+		if (Input.GetKeyDown(KeyCode.Escape)) {
 			Google.analytics.logButtonEvent("Map Exit game"); Google.analytics.logPageView("Map Exit game");
 			Game.sharedGame.PlayTap();
 			YesNoQuestion("Do you really want to quit the game?", delegate(bool result) {

@@ -152,7 +152,7 @@ public class ControllerMarket : GuiControllerState {
 			PlayTap();
 			exit();
 		}		
-		if (Input.GetKey(KeyCode.Escape)){
+		if (Input.GetKeyUp(KeyCode.Escape)){
 		PlayTap();
 		exit();
 		}

@@ -71,9 +71,8 @@ public class ControllerPort : GuiControllerState
 			sail();
 		}
 		
-		// GetKey fires on every held frame, so sail() with its save can run more than once in a
-		// row.
-		if (Input.GetKey(KeyCode.Escape)){
+		// Acts on the release, so a key held down on the previous screen does not set sail.
+		if (Input.GetKeyUp(KeyCode.Escape)){
 		  Google.analytics.logButtonEvent("Port Back android");Google.analytics.logPageView("Sail");
 			PlayTap();
 			sail();

@@ -114,8 +114,11 @@ public class ControllerQuest : GuiControllerState {
 					quest.Accept(controller);
 					controller.Save();
 					exit();
-					// Return right after exit so no further layout runs this frame for a quest
-					// that has been handed off.
+					// Close the open groups and return right after exit so no further layout runs
+					// this frame for a quest that has been handed off.
+					GUILayout.EndHorizontal();
+					GUILayout.EndScrollView();
+					GUILayout.EndArea();
 					return;
 				}
 				GUILayout.FlexibleSpace();
@@ -125,6 +128,9 @@ public class ControllerQuest : GuiControllerState {
 						PlayTap();
 						quest.Cancel();
 						exit();
+						GUILayout.EndHorizontal();
+						GUILayout.EndScrollView();
+						GUILayout.EndArea();
 						return;
 					}
 					GUILayout.FlexibleSpace();

@@ -104,9 +104,9 @@ public class ControllerShipyard : GuiControllerState {
 		// Payment is capped at the player's money, so the repair amount is scaled down to match.
 		sump = Mathf.Min(controller.moneys, sump);
 		controller.moneys -= sump;
-		// Repair points are 4 * life / price per unit of money; this is computed in integer
-		// arithmetic, so small sums may round down.
-		ship.Repair(sump * 4 * ship.life / ship.price);
+		// Repair points are 4 * life / price per unit of money, divided by the Repair skill's
+		// discount, so a full payment repairs all the damage.
+		ship.Repair(sump * 4 * ship.life / ship.price / Mathf.Pow(0.92f, controller.GetSkill(Skills.Repair)));
 		ShowMessage("Your ship repaired!", delegate() {
 			gui = normalGui;
 		});

@@ -55,10 +55,10 @@ public class Cursor : MonoBehaviour {
   /// center. Example: (0.9, 0.6) gives v = (0.4, 0.1), vx = 0.8, so the result is (1.0, 0.625).
   /// </summary>
   private Vector3 trunkViewport(Vector3 point) {
-    // A point behind the camera projects mirrored, so it is flipped to point the marker toward the
-    // target's real side.
+    // A point behind the camera projects mirrored, so it is flipped around the viewport center to
+    // point the marker toward the target's real side.
     if (point.z < 0)
-      point = - point;
+      point = 2 * viewportCenter - point;
     var v = point - viewportCenter;
     Vector3 vv;
     var vx = Mathf.Abs(v.x / 0.5f);
@@ -84,8 +84,8 @@ public class Cursor : MonoBehaviour {
     if (targets != null)
       for (; n < markers.Length && n < targets.Count && targets[n]; n++) {
         var v = mainCamera.WorldToViewportPoint(targets[n].position); 
-        // Strictly inside the viewport shows a life bar; on or past the edge shows an edge marker.
-        if (v.x > 0 && v.x < 1  &&  v.y > 0 && v.y < 1) {
+        // Strictly inside the viewport and in front of the camera shows a life bar; else an edge marker.
+        if (v.z > 0 && v.x > 0 && v.x < 1  &&  v.y > 0 && v.y < 1) {
           markers[n].gameObject.SetActiveRecursively(false);
           lifebars[n].gameObject.SetActiveRecursively(true);
           // Lowers the bar by 5% of the screen height from the target's projected point.

@@ -114,12 +114,14 @@ public class GuiControllerState : ControllerState {
     GUI.Label(new Rect(100, 100, bounds.xMax - 200, bounds.yMax - 350), message, "LabelTitle");
     if (GUI.Button(GUIHelper.Resize(bounds, 0.25f, 1, 200, 200), textureYes)) {
       PlayTap();
-      yesNoHandler(true);
+      YesNoHandler handler = yesNoHandler;
       yesNoHandler = null;
+      handler(true);
     } else if (GUI.Button(GUIHelper.Resize(bounds, 0.75f, 1, 200, 200), textureNo)) {
       PlayTap();
-      yesNoHandler(false);
+      YesNoHandler handler = yesNoHandler;
       yesNoHandler = null;
+      handler(false);
     }
   }
 
@@ -129,8 +131,9 @@ public class GuiControllerState : ControllerState {
     GUI.Label(new Rect(100, 100, bounds.xMax - 200, bounds.yMax - 350), message, "LabelTitle");
     if (GUI.Button(GUIHelper.Resize(bounds, 0.5f, 1, 200, 200), textureYes)) {
       PlayTap();
-      messageHandler();
+      Handler handler = messageHandler;
       messageHandler = null;
+      handler();
     }
   }
 

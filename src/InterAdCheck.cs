@@ -62,9 +62,9 @@ public class InterAdCheck : MonoBehaviour
 		}
 	}
 
-	protected void OnApplicationFocus (bool pause)
+	protected void OnApplicationFocus (bool focus)
 	{
-		if (!pause)
+		if (focus)
 		{
 			String serverText = PlayerPrefs.GetString ("CountryCode", "XX");
 			if (serverText.Equals ("XX")) {

@@ -51,6 +51,7 @@ public class MainMenu : MonoBehaviour {
       Google.analytics.logPageView("Select Slot");
       PlayTap();
       gui = selectSlotGui;
+      GUILayout.EndArea();
       return;
     }
     GUILayout.FlexibleSpace();
@@ -155,8 +156,8 @@ public class MainMenu : MonoBehaviour {
       gui = normalGui;
     }
     GUILayout.EndArea();
-    // GetKey stays true while the key is held, so this fires on every frame of the press.
-    if (Input.GetKey(KeyCode.Escape)) {
+    // Acts on the release, so a held key does not reach the main screen's quit.
+    if (Input.GetKeyUp(KeyCode.Escape)) {
       PlayTap();
       gui = normalGui;
     }
@@ -329,7 +330,7 @@ public class MainMenu : MonoBehaviour {
       PlayTap();
       gui = normalGui;
     }
-    if (Input.GetKey(KeyCode.Escape)) {
+    if (Input.GetKeyUp(KeyCode.Escape)) {
       PlayTap();
       gui = normalGui;
     }
@@ -355,7 +356,7 @@ public class MainMenu : MonoBehaviour {
       PlayTap();
       gui = selectSlotGui;
     }
-    if (Input.GetKey(KeyCode.Escape)) {
+    if (Input.GetKeyUp(KeyCode.Escape)) {
       PlayTap();
       gui = selectSlotGui;
 

@@ -7,7 +7,7 @@ public class Bar : MonoBehaviour
 	private float _progress = 0.5f;
 
 	// Use this for initialization
-	protected void Start ()
+	protected void Awake ()
 	{
 		_transform = transform;
 		maxScaleX = _transform.localScale.x;

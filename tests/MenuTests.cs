@@ -114,6 +114,10 @@ public class MenuTests : Play
 		Click("Play");
 		Click("Back");
 		Assert.True(Shows("button: Play") && !Host.quit);
+		// Escape held on the slot list goes back when it is let go, and the main screen does not quit.
+		Click("Play");
+		HoldThenRelease(KeyCode.Escape);
+		Assert.True(Shows("button: Play") && !Host.quit);
 		Press(KeyCode.Escape);
 		Assert.True(Host.quit);
 		Assert.Empty(Host.errors);

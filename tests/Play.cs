@@ -49,6 +49,15 @@ public abstract class Play : IDisposable
 		Host.Run(0.2f);
 	}
 
+	/// <summary>Holds the key down for some frames, then lets it go.</summary>
+	protected static void HoldThenRelease(KeyCode key)
+	{
+		Host.Hold(key);
+		Host.Run(0.2f);
+		Host.Release(key);
+		Host.Run(0.2f);
+	}
+
 	protected static bool Shows(string line) { return Host.screen.Contains(line); }
 	protected static int Count(string line) { return Host.screen.Count(s => s == line); }
 	protected static Controller controller { get { return Controller.sharedController; } }

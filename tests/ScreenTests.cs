@@ -94,6 +94,10 @@ public class ScreenTests : Play
 			controller.SetState("Port");
 			Host.Run(0.2f);
 		}
+		// Escape held on the market returns to the port when it is let go; the port does not set sail.
+		Click("textureMarket");
+		HoldThenRelease(KeyCode.Escape);
+		Assert.Equal("Port", State);
 		string saved = Game.GetSlotData(Game.sharedGame.slot);
 		Host.sounds.Clear();
 		Click("textureSetSail");

@@ -82,6 +82,15 @@ public class VoyageTests : Play
 		Assert.True(Shots() > 0);
 		Host.Run(3);
 		Assert.True(enemy.GetLifeProgress() < 1);
+		// Behind the camera and to its right, the enemy is marked on the screen's right edge.
+		Transform eye = Camera.main.transform;
+		enemy.transform.position = eye.position - eye.forward * 5 + eye.right * 2;
+		Host.Frame();
+		Cursor cursor = (Cursor)Object.FindObjectOfType(typeof(Cursor));
+		Transform marker = cursor.transform.Cast<Transform>().ElementAt(2 * cursor.targets.IndexOf(enemy));
+		Vector3 v = cursor.guiCamera.WorldToViewportPoint(marker.position);
+		Assert.Equal(1, v.x, 3);
+		Assert.InRange(v.y, 0.4f, 0.6f);
 		Assert.Empty(Host.errors);
 	}
 
@@ -203,6 +212,15 @@ public class VoyageTests : Play
 		Assert.True(Shows("label: Your ship repaired!"));
 		Assert.Equal(19610, controller.moneys);
 		Assert.Equal(0, ship.damage);
+		// Repair skill 3 lowers the price to $584; paying it in full still repairs all the damage.
+		Click("textureYes");
+		controller.skillPoints = 3;
+		for (int i = 0; i < 3; i++) controller.IncSkill(Skills.Repair);
+		ship.damage = 50;
+		Click("textureRepair");
+		Assert.True(Shows("label: Do you want to repair the ship for $ 584?"));
+		Click("textureYes");
+		Assert.Equal(0, ship.damage);
 		Assert.Empty(Host.errors);
 	}
 
@@ -280,5 +298,9 @@ public class VoyageTests : Play
 		Assert.True(done[0] < done[1] && done[1] < done[2]);
 		Shoot(enemy, 10, ship);
 		Assert.Equal(10, enemy.damage);
+		// A life bar just made takes a progress before its Start has run.
+		Bar bar = new GameObject("Bar").AddComponent<Bar>();
+		bar.progress = 0.25f;
+		Assert.Equal(0.25f, bar.transform.localScale.x, 3);
 	}
 }
