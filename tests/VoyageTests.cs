@@ -298,7 +298,7 @@ public class VoyageTests : Play
 		Assert.True(done[0] < done[1] && done[1] < done[2]);
 		Shoot(enemy, 10, ship);
 		Assert.Equal(10, enemy.damage);
-		// A life bar just made takes a progress before its Start has run.
+		// A life bar takes a progress as soon as it is made, before the player loop has run it.
 		Bar bar = new GameObject("Bar").AddComponent<Bar>();
 		bar.progress = 0.25f;
 		Assert.Equal(0.25f, bar.transform.localScale.x, 3);
